@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Collider))]
+public class InteractionCollider : MonoBehaviour
+{
+    public Interactable interactable;
+}

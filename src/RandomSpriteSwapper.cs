@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RandomSpriteSwapper : MonoBehaviour
+{
+    void Start()
+    {}
+
+    void Update()
+    {}
+}
