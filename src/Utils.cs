@@ -17,7 +17,7 @@ public class Utils {
         float t = target.Length;
 
         while(cur < target.Length) {
-            cur = target.Length - (int)t;
+            cur = target.Length - (int)Mathf.Max(t, 0);
             text.text = target.Substring(0, cur);
             t -= Time.deltaTime * speed;
             yield return null;
