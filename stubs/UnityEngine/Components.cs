@@ -67,7 +67,8 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1;
+        [SerializeField] private float groupAlpha = 1;
+        public float alpha { get => groupAlpha; set => groupAlpha = Math.Clamp(value, 0, 1); }
     }
 
     public class TextAsset : Object
