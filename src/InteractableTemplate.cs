@@ -100,7 +100,7 @@ public class GenericInteractable<T> : Interactable where T : Action
                 }
                 else
                 {
-                    context.interacter.Heal(action.hurtPlayer);
+                    context.interacter.Heal(-action.hurtPlayer);
                 }
             }
 
