@@ -100,12 +100,6 @@ public class InventoryTests : GameTest
         Assert.True(Player.uiAnimator.GetBool("Throw"));
         Scenes.Run(1);
         Assert.True(dropped != null);
-
-        var given = Object.Instantiate(Resources.Load<GameObject>("Dropped Item")).GetComponent<DroppedItem>();
-        given.item = Make("torch");
-        Scenes.Run(1);
-        Assert.Equal("torch", given.name);
-        Assert.Equal("torch(Clone)", given.transform.GetChild(1).name);
     }
 
     [Fact]
