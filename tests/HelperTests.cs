@@ -5,17 +5,17 @@ using Xunit;
 
 public class HelperTests : GameTest
 {
-    private static T Make<T>(string name = "Helper") where T : Component => new GameObject(name).AddComponent<T>();
+    private static T Add<T>(string name = "Helper") where T : Component => new GameObject(name).AddComponent<T>();
     private static Collider PlayerCollider => Player.GetComponent<Collider>();
 
     [Fact]
     public void FleeIfGoneCallsOnceWhenAllAreGone()
     {
         int calls = 0, emptyCalls = 0;
-        var flee = Make<FleeIfGone>();
+        var flee = Add<FleeIfGone>();
         flee.checkers = new[] { new GameObject("A"), new GameObject("B") };
         flee.callback.AddListener(() => calls++);
-        Make<FleeIfGone>().callback.AddListener(() => emptyCalls++);
+        Add<FleeIfGone>().callback.AddListener(() => emptyCalls++);
         Object.Destroy(flee.checkers[0]);
         Scenes.Run(2);
         Assert.Equal(0, calls);
@@ -27,14 +27,14 @@ public class HelperTests : GameTest
     [Fact]
     public void GiversSpawnersAndTriggers()
     {
-        var giver = Make<GiveItemHelper>();
+        var giver = Add<GiveItemHelper>();
         giver.item = Make("hat");
         giver.GiveItem();
         giver.itemTemplate = "potion";
         giver.GiveItem();
         Assert.Equal(("pointy hat", "red potion"), (Hand.GetItem().name, Player.itemButtons[0].GetItem().name));
 
-        var spawner = Make<SpawnHelper>();
+        var spawner = Add<SpawnHelper>();
         spawner.template = new GameObject("Frog");
         spawner.targetLocation = new GameObject("Pond").transform;
         spawner.targetLocation.position = new Vector3(1, 2, 3);
@@ -44,12 +44,12 @@ public class HelperTests : GameTest
         var spawned = Object.FindObjectsOfType<Transform>().Where(t => t.name is "Frog(Clone)" or "Newt(Clone)").Select(t => t.name + t.position);
         Assert.Equal(new[] { "Frog(Clone)(1.00, 2.00, 3.00)", "Newt(Clone)(1.00, 2.00, 3.00)", "Frog(Clone)(2.00, 0.00, -4.00)" }, spawned);
 
-        var eventer = Make<TriggerEventer>("Trap");
+        var eventer = Add<TriggerEventer>("Trap");
         string seen = "";
         eventer.enterEvent.AddListener(() => seen += "enter ");
         eventer.stayEvent.AddListener(() => seen += "stay ");
         eventer.exitEvent.AddListener(() => seen += "exit");
-        var proxy = Make<TriggerProxy>();
+        var proxy = Add<TriggerProxy>();
         proxy.target = eventer.gameObject;
         foreach (var message in new[] { "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit" })
         {
@@ -62,7 +62,7 @@ public class HelperTests : GameTest
     [Fact]
     public void UnityEventHelperActsOnItsObject()
     {
-        var helper = Make<UnityEventHelper>();
+        var helper = Add<UnityEventHelper>();
         var light = helper.gameObject.AddComponent<Light>();
         var sprite = helper.gameObject.AddComponent<SpriteRenderer>();
         helper.ToggleEnabled("Light");
@@ -91,7 +91,7 @@ public class HelperTests : GameTest
     public void PeriodicEventsAndRandomSounds()
     {
         Random.InitState(7);
-        var periodic = Make<PeriodicEvent>();
+        var periodic = Add<PeriodicEvent>();
         periodic.timerCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1));
         periodic.timerScale = 2;
         var fired = new System.Collections.Generic.List<float>();
@@ -101,7 +101,7 @@ public class HelperTests : GameTest
         Assert.InRange(fired[0], 0, 2.11f);
         Assert.Equal(new[] { 2f, 2f }, fired.Skip(1).Select((t, i) => (float)System.Math.Round(t - fired[i])).Take(2));
 
-        var source = Make<RandomAudioSource>("Frogs");
+        var source = Add<RandomAudioSource>("Frogs");
         source.playOnWake = true;
         source.sounds = new[] { AudioClip.Create("croak", 44100, 1, 44100, false), AudioClip.Create("ribbit", 44100, 1, 44100, false) };
         var audio = source.GetComponent<AudioSource>();
@@ -123,7 +123,7 @@ public class HelperTests : GameTest
     [Fact]
     public void SpritesSpinnersSlidersLightsAndTags()
     {
-        var renderer = Make<SpriteRenderer>("Wight");
+        var renderer = Add<SpriteRenderer>("Wight");
         var neutral = new Sprite();
         var swapper = renderer.gameObject.AddComponent<SuperSpriteSwapper>();
         swapper.sprites = new[] { neutral };
