@@ -11,6 +11,6 @@ public class GiveItemHelper : MonoBehaviour
 	public void GiveItem()
 	{
 		Item i = itemTemplate == string.Empty ? item : ItemDatabase.MakeItem(itemTemplate);
-		Hand.instance.GiveItem(i);
+		Hand.instance.GiveItem(i.Clone());
 	}
 }

@@ -76,7 +76,7 @@ public class Hand : MonoBehaviour
 		}
 		
 		interacter.ShowFailMessage("no room for\n" + item.name +",\ndropping :/");
-		DropItem(heldItem, interacter.transform.position);
+		DropItem(item, interacter.transform.position);
 	}
 
 	public void StoreHeldItem()
@@ -171,9 +171,12 @@ public class Hand : MonoBehaviour
 	{
 		GameObject dropped = Instantiate(droppedItemPrefab, position, Quaternion.identity);
 		DroppedItem component = dropped.GetComponent<DroppedItem>();
-		component.SetItem(GetItem());
+		component.SetItem(item);
 	
-		SetItem(null);
+		if (item == heldItem)
+		{
+			SetItem(null);
+		}
 		Interacter.PlaySound(item.dropSound);
 	}
 

@@ -82,7 +82,7 @@ public class GenericInteractable<T> : Interactable where T : Action
                 Hand.instance.DestroyHeldItem();
             }
 
-            if (action.itemDurabilityDamage > 0)
+            if (action.itemDurabilityDamage > 0 && Hand.instance.GetItem() != null)
             {
                 Hand.instance.GetItem().durability -= action.itemDurabilityDamage;
                 // Durability reaching zero or below removes the held item.

@@ -77,7 +77,7 @@ public class Interacter : MonoBehaviour
             }
         }
 
-        SetCheckpoint(currentSceneName, string.Empty);
+        SetCheckpoint(currentSceneName, initialZonePoint);
         GoToZoneEntry(initialZonePoint);
     }
 

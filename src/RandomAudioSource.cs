@@ -21,6 +21,12 @@ public class RandomAudioSource : MonoBehaviour
         if (!source.isPlaying || overlapSounds)
         {
             var sound = sounds[UnityEngine.Random.Range(0, sounds.Length)];
+            if (overlapSounds)
+            {
+                // A one-shot plays beside the current sound; a new clip would restart the source.
+                source.PlayOneShot(sound);
+                return;
+            }
             source.clip = sound;
 
             source.Play();

@@ -7,6 +7,7 @@ public class StartGame : MonoBehaviour
 	{
 		SceneManager.LoadScene("ui_container");
 		SceneManager.LoadScene("swamp", LoadSceneMode.Additive);
-		SceneManager.SetActiveScene(SceneManager.GetSceneByName("swamp"));
+		// Scenes load in the next frame, so the swamp is made active once it has loaded.
+		SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "swamp") SceneManager.SetActiveScene(scene); };
 	}
 }

@@ -50,7 +50,7 @@ public class Utils {
             delta.y = delta.y * axes.y;
             delta.z = delta.z * axes.z;
             if(delta.magnitude < speed * Time.deltaTime) {
-                moved.position = targetLocation;
+                moved.position = moved.position + delta;
                 done = true;
             } else {
                 moved.position = moved.position + delta.normalized * speed * Time.deltaTime;

@@ -31,9 +31,9 @@ public class ActionTests : GameTest
         door.failMessage = "it will not budge";
         door.actions = new[]
         {
-            new UnityAction { useItemTag = "", message = "locked", hurtPlayer = 4, sound = creak, unityEvent = new UnityEvent() },
+            new UnityAction { useItemTag = "", message = "locked", hurtPlayer = 4, itemDurabilityDamage = 1, sound = creak, unityEvent = new UnityEvent() },
             new UnityAction { useItemTag = "fire", message = "the door smoulders", hurtPlayer = -3, itemDurabilityDamage = 1, unityEvent = new UnityEvent() },
-            new UnityAction { useItemTag = "hat", message = "", consumeItem = true, unityEvent = new UnityEvent() },
+            new UnityAction { useItemTag = "hat", message = "", consumeItem = true, itemDurabilityDamage = 1, unityEvent = new UnityEvent() },
         };
         door.actions[1].unityEvent.AddListener(() => burnt++);
 

@@ -30,6 +30,7 @@ public class HelperTests : GameTest
         var giver = Add<GiveItemHelper>();
         giver.item = Make("hat");
         giver.GiveItem();
+        Assert.NotSame(giver.item, Hand.GetItem());
         giver.itemTemplate = "potion";
         giver.GiveItem();
         Assert.Equal(("pointy hat", "red potion"), (Hand.GetItem().name, Player.itemButtons[0].GetItem().name));
@@ -176,10 +177,10 @@ public class HelperTests : GameTest
         Run(1);
         Assert.Equal(new Vector3(1.32f, 0, 1.76f), log.position);
         Run(2);
-        Assert.Equal(new Vector3(3, 5, 4), log.position);
+        Assert.Equal(new Vector3(3, 0, 4), log.position);
 
         var body = log.gameObject.AddComponent<Rigidbody>();
-        Utils.PhysicsFaceTowards(body, new Vector3(4, 5, 4), 1);
+        Utils.PhysicsFaceTowards(body, new Vector3(4, 0, 4), 1);
         Assert.True(body.angularVelocity.y > 0);
         Assert.Equal(0, body.angularVelocity.x, 3);
 

@@ -141,8 +141,8 @@ public class InventoryTests : GameTest
         Hand.GiveItem(Make("toadstool"));
         Run(1);
         Assert.Equal("no room for\ntoadstool,\ndropping :/", Player.notificationText.text);
-        Assert.Null(Hand.GetItem());
-        Assert.Contains(Dropped(), d => d.item.name == "torch" && d.transform.position == Player.transform.position);
+        Assert.Equal("torch", Hand.GetItem().name);
+        Assert.Contains(Dropped(), d => d.item.name == "toadstool" && d.transform.position == Player.transform.position);
 
         Hand.SetItem(Make("sword"));
         Slot(2).SetItem(null);

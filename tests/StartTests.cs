@@ -32,6 +32,11 @@ public class StartTests : GameTest
         Assert.Equal(new Vector3(-3, 0, 7), Player.transform.position);
         Assert.Equal(90, Player.transform.eulerAngles.y, 3);
         Assert.DoesNotContain("Warning", log.ToString());
+
+        Player.Hurt(20);
+        Run(3);
+        Assert.Equal(new Vector3(-3, 0, 7), Player.transform.position);
+        Assert.DoesNotContain("Warning", log.ToString());
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 /*
  * Stand-in for the Unity engine: scenes. Loading a scene raises sceneLoaded, and the objects made
- * while it is raised belong to that scene; unloading a scene destroys its objects. An asynchronous
- * load happens in the frame loop once its activation is allowed.
+ * while it is raised belong to that scene; unloading a scene destroys its objects. A load happens
+ * in the frame loop, LoadScene's in the coming frame and an asynchronous one once its activation is
+ * allowed.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +57,16 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, mode);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            var operation = new AsyncOperation(() => Load(sceneName, mode));
+            pending.Add(operation);
+            return operation;
+        }
+
+        private static void Load(string sceneName, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single)
             {
@@ -69,13 +79,6 @@ namespace UnityEngine.SceneManagement
             loading = scene;
             try { sceneLoaded?.Invoke(new Scene(scene), mode); }
             finally { loading = outer; }
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            var operation = new AsyncOperation(() => LoadScene(sceneName, mode));
-            pending.Add(operation);
-            return operation;
         }
 
         // The oldest scene of that name.
