@@ -32,7 +32,7 @@ public class DroppedItem : Interactable
 
         if (item != null)
         {
-            itemInstance = GameObject.Instantiate(item.prefab, itemPosition.position, Quaternion.identity) as GameObject;
+            itemInstance = GameObject.Instantiate(item.prefab, itemPosition.position, Quaternion.identity);
             itemInstance.transform.SetParent(transform);
             name = this.item.name;
         }

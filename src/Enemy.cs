@@ -144,7 +144,7 @@ public class Enemy : Interactable
 
 	public void DropItem(Item item)
 	{
-		GameObject obj = GameObject.Instantiate(Resources.Load("Dropped Item") as GameObject, transform.position, Quaternion.identity) as GameObject;
+		GameObject obj = GameObject.Instantiate(Resources.Load("Dropped Item") as GameObject, transform.position, Quaternion.identity);
 		obj.GetComponent<DroppedItem>().SetItem(item.Clone());
 	}
 
@@ -306,7 +306,7 @@ public class Enemy : Interactable
 			attackCooldown -= Time.deltaTime;
 
 			//if within range, attack
-			if((transform.position - ((Component)target).transform.position).magnitude < ATTACK_RANGE)
+			if((transform.position - target.transform.position).magnitude < ATTACK_RANGE)
 			{
 				enemyAnimator.SetBool("Walking", false);
 
@@ -319,7 +319,7 @@ public class Enemy : Interactable
 			else //if too far away, move in
 			{
 				enemyAnimator.SetBool("Walking",true);
-				MoveTowards(((Component)target).transform.position);
+				MoveTowards(target.transform.position);
 			}
 		}
 	}

@@ -112,9 +112,9 @@ public class Interacter : MonoBehaviour
         }
         GameObject instance = Instantiate(item.prefab);
         instance.transform.SetParent(parent);
-        instance.transform.transform.localPosition = Vector3.zero;
-        instance.transform.transform.localRotation = Quaternion.identity;
-        instance.transform.transform.localScale = Vector3.one;
+        instance.transform.localPosition = Vector3.zero;
+        instance.transform.localRotation = Quaternion.identity;
+        instance.transform.localScale = Vector3.one;
     }
 
     public Item GetWeapon()

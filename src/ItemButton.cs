@@ -46,7 +46,7 @@ public class ItemButton : MonoBehaviour
         this.item = item;
         if (item != null && item.prefab != null)
         {
-            itemInstance = Instantiate(item.prefab, itemPosition.position, Quaternion.identity) as GameObject;
+            itemInstance = Instantiate(item.prefab, itemPosition.position, Quaternion.identity);
             itemInstance.transform.SetParent(itemPosition);
             itemInstance.transform.localScale = Vector3.one;
         }
