@@ -98,7 +98,7 @@ public class Hand : MonoBehaviour
 			itemInstance = Instantiate(item.prefab, itemPosition.position, Quaternion.identity);
 			itemInstance.transform.SetParent(transform);
 			// Shows the held model at half size.
-			itemInstance.transform.localScale = new Vector3(1 * .5f, 1 * .5f, 1f * .5f);
+			itemInstance.transform.localScale = Vector3.one * .5f;
 
 			headAnimator.SetTrigger("Take");
 		}

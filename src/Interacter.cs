@@ -324,10 +324,7 @@ public class Interacter : MonoBehaviour
 
     public void GoToZoneEntry(string entryPointId)
     {
-        var point = ZoneEntryPoint.FindByName(entryPointId);
-        var targetTransform = point.transform;
-
-        AlignWithTransform(targetTransform);
+        AlignWithTransform(ZoneEntryPoint.FindByName(entryPointId).transform);
     }
 
     public void ChangeZone(string sceneName, string entryPointId)

@@ -8,7 +8,6 @@ public class LightMover : MonoBehaviour
 
     public void Update()
     {
-        Vector3 target = camera.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, distance));
-        targetTransform.position = target;
+        targetTransform.position = camera.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, distance));
     }
 }
