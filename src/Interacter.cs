@@ -182,19 +182,19 @@ public class Interacter : MonoBehaviour
         this.maxHealth = maxHealth;
     }
 
-    public void Hurt(int health)
+    public void Hurt(int amount)
     {
-        SetHealth(this.health - health);
-        damageSplorchText.text = "-" + health;
+        SetHealth(health - amount);
+        damageSplorchText.text = "-" + amount;
         heartAnimator.SetTrigger("Hit");
         headAnimator.SetTrigger("Damage");
         GetComponent<AudioSource>().PlayOneShot(hurtSound);
     }
 
-    public void Heal(int health)
+    public void Heal(int amount)
     {
-        SetHealth(this.health + health);
-        damageSplorchText.text = "+" + health;
+        SetHealth(health + amount);
+        damageSplorchText.text = "+" + amount;
         heartAnimator.SetTrigger("Heal");
         GetComponent<AudioSource>().PlayOneShot(healSound);
     }
